@@ -11,3 +11,9 @@ public class EnemySO : ScriptableObject
     /// </summary>
     public type type;
 }
+
+public enum type
+{
+    talk,
+    item
+}

@@ -8,7 +8,8 @@ public static class JsonHelper
 {
     public static T[] FromJson<T>(string json)
     {
-        Wrapper<T> wrapper = JsonUtility.FromJson<Wrapper<T>>(WrapJson(json));
+        // ToJson's output is already wrapped; a bare array is wrapped first.
+        Wrapper<T> wrapper = JsonUtility.FromJson<Wrapper<T>>(json.TrimStart().StartsWith("[") ? WrapJson(json) : json);
         return wrapper.Items;
     }
 

@@ -1,6 +1,7 @@
 using System.Collections;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using Voice;
 
 public class PlayerScript : MonoBehaviour
 {
@@ -23,6 +24,8 @@ public class PlayerScript : MonoBehaviour
             _killArea = GetComponentInChildren<KillArea>();
         }
         _killArea.Init(radius, this);
+        CustomSingleTon<KeywordRecognizer>.Instance.OnKeywordRecognized.AddListener(Attack);
+        CustomSingleTon<KeywordRecognizer>.Instance.OnRecognitionStarted.AddListener(() => StartCoroutine(ArmOpen()));
     }
 
     public void Attack(string name)

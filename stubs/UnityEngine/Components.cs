@@ -58,7 +58,7 @@ namespace UnityEngine
         static void Enter(Collider2D self, Collider2D other)
         {
             foreach (var behaviour in self.gameObject.components.OfType<MonoBehaviour>().ToList())
-                if (behaviour.awoken && self.gameObject.activeInHierarchy) Engine.Send(behaviour, "OnTriggerEnter2D", other);
+                if (Engine.Live(behaviour)) Engine.Send(behaviour, "OnTriggerEnter2D", other);
         }
     }
 

@@ -137,7 +137,7 @@ public class ConvertJson : CustomSingleTon<ConvertJson>
         // Range and gid are inserted unescaped, so values must already be URL-safe.
         string fetchUrl = $"{sheetAddress}/export?format=tsv&gid={sheetId}&range={sheetRange}";
 
-        UnityWebRequest www = UnityWebRequest.Get(fetchUrl);
+        using UnityWebRequest www = UnityWebRequest.Get(fetchUrl);
         yield return www.SendWebRequest();
 
         // Failure calls onError only, so onComplete is never called for this request.
@@ -156,7 +156,7 @@ public class ConvertJson : CustomSingleTon<ConvertJson>
     {
         string fetchUrl = $"{sheetAddress}/export?format=tsv&gid={sheetId}&range={sheetRange}";
 
-        UnityWebRequest www = UnityWebRequest.Get(fetchUrl);
+        using UnityWebRequest www = UnityWebRequest.Get(fetchUrl);
         yield return www.SendWebRequest();
 
         if (www.result != UnityWebRequest.Result.Success)

@@ -16,6 +16,7 @@ public class KillArea : MonoBehaviour
     string curName;
 
     bool startevent;
+    Vector2 cu_speedBalance;
     public void Init(float radius, PlayerScript player)
     {
         _circleCollider2D.radius = radius;
@@ -56,8 +57,9 @@ public class KillArea : MonoBehaviour
     public IEnumerator StartEvent()
     {
         GameManager.Instance.enemySpawn.StartSpawnEvent();
-        // Saved so the event's 10x speed can be undone afterwards.
-        Vector2 cu_speedBalance = GameManager.Instance.speedbalance;
+        // Saved so the event's 10x speed can be undone afterwards; an event started during another
+        // keeps the speed saved before the first.
+        if (!startevent) cu_speedBalance = GameManager.Instance.speedbalance;
         startevent = true;
         GameManager.Instance.speedbalance = new Vector2(10f,10f);
         KillAllInArea();

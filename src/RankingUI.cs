@@ -10,8 +10,13 @@ public class RankingUI : MonoBehaviour
     [SerializeField] TMP_Text[] timeText;
     private void Awake()
     {
-        // Subscribed in Awake and never unsubscribed here.
+        // Subscribed in Awake and unsubscribed in OnDestroy.
         CustomSingleTon<UserDataLoader>.Instance.updateRanking += UpdateRanking;
+    }
+
+    private void OnDestroy()
+    {
+        CustomSingleTon<UserDataLoader>.Instance.updateRanking -= UpdateRanking;
     }
 
     private void OnEnable()
@@ -20,8 +25,13 @@ public class RankingUI : MonoBehaviour
         {
             return;
         }
-        // Added on each enable; no matching removal happens in this class.
+        // Added on each enable and removed on each disable.
         CustomSingleTon<KeywordRecognizer>.Instance.OnKeywordRecognized.AddListener(OnKeywordRecognized);
+    }
+
+    private void OnDisable()
+    {
+        CustomSingleTon<KeywordRecognizer>.Instance.OnKeywordRecognized.RemoveListener(OnKeywordRecognized);
     }
     void Start()
     {

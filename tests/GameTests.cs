@@ -75,7 +75,9 @@ public class GameTests
         Engine.Step(0.05f);
         Assert.True(queued == null);
         Assert.Equal(10f, GameManager.Instance.speedbalance.x);
-        Host.Run(4.1f);
+        Host.Run(2);
+        DictationRecognizer.Say("Item");
+        Host.Run(4.2f);
         Assert.Equal(1f, GameManager.Instance.speedbalance.x);
         int count = GameManager.Instance.enemys.Count;
         Host.Run(1);
@@ -164,10 +166,20 @@ public class GameTests
         Engine.Step(0);
         Assert.Equal("GameScene", SceneManager.GetActiveScene().name);
         GameManager.Instance.GameOver();
+        var panel = Host.Get<GameObject>(GameManager.Instance.uiManager, "endingPanel");
+        var names = Host.Get<TMP_Text[]>(Object.FindAnyObjectByType<RankingUI>(), "nameText");
+        panel.SetActive(false);
+        DictationRecognizer.Say("메인");
+        Engine.Step(0);
+        Engine.Step(0);
+        Assert.Equal("GameScene", SceneManager.GetActiveScene().name);
+        panel.SetActive(true);
         DictationRecognizer.Say("메인");
         Engine.Step(0);
         Engine.Step(0);
         Assert.Equal("MainScene", SceneManager.GetActiveScene().name);
+        CustomSingleTon<UserDataLoader>.Instance.AddRank("Later", 1);
+        Assert.Equal("", names[0].text);
     }
 
     [Fact]

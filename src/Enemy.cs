@@ -23,7 +23,7 @@ public class Enemy : MonoBehaviour
         anim.runtimeAnimatorController = Resources.Load<RuntimeAnimatorController>("EnemyAnimator/"+so.spell+Random.Range(1,3));
         gameObject.name = so.spell;
         gameObject.tag = so.type == type.talk ? "Enemy" : "Item";
-        center = new Vector2(0,0);
+        center = Vector2.zero;
         // Heads toward a point 0.7 units below the origin rather than the origin itself; the
         // direction is fixed here and never re-aimed.
         dir = -new Vector2(transform.position.x, transform.position.y + 0.7f).normalized;

@@ -46,7 +46,7 @@ public class GameManager : Singleton<GameManager>
         gameOver = false;
         // Each SpeedUp adds 0.1 per axis, so after three calls enemies move at 1.3 times base
         // speed.
-        speedbalance = new Vector2(1f, 1f);
+        speedbalance = Vector2.one;
         enemySpawn.ResetDuration();
         enemys.Clear();
     }

@@ -10,7 +10,7 @@ public class PlayerArm : MonoBehaviour
     float initialAngle;
     void Awake()
     {
-        target = Quaternion.Euler(0f, 0f, 0f);
+        target = Quaternion.identity;
         current = transform.rotation;
     }
     void OnEnable()

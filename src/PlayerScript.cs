@@ -70,7 +70,7 @@ public class PlayerScript : MonoBehaviour
     IEnumerator TakeDamaged()
     {
         audioSource.PlayOneShot(audioSource.clip);
-        re.color = new Color(1, 0, 0);
+        re.color = Color.red;
         health--;
         GameManager.Instance.uiManager.UpdateHealthUI();
         // GameOver fires on every hit once health is 0 or below, not only on the hit that reaches
@@ -78,7 +78,7 @@ public class PlayerScript : MonoBehaviour
         if (health <= 0) GameManager.Instance.GameOver();
         // Realtime, so the red flash still clears after GameOver sets timeScale to 0.
         yield return new WaitForSecondsRealtime(0.2f);
-        re.color = new Color(1, 1, 1);
+        re.color = Color.white;
     }
 
 

@@ -79,7 +79,7 @@ namespace UnityEngine
 
     public class SpriteRenderer : Component
     {
-        public Color color = new Color(1, 1, 1);
+        public Color color = Color.white;
     }
 
     public class AudioClip : Object { }

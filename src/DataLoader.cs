@@ -108,11 +108,11 @@ public class DataLoader : CustomSingleTon<DataLoader>
         var keywords = new List<string>();
         if (!dataByGid.TryGetValue(gid, out var table)) return keywords;
 
-        string suffix = lang.ToString() + "_an";
+        string answerColumn = lang.ToString() + "_an";
         foreach (var row in table.Values)
         {
             // Rows with no answer or an empty answer are skipped.
-            if (row.TryGetValue(suffix, out var val) && !string.IsNullOrEmpty(val))
+            if (row.TryGetValue(answerColumn, out var val) && !string.IsNullOrEmpty(val))
                 keywords.Add(val);
         }
 

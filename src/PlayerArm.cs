@@ -3,7 +3,7 @@ using UnityEngine;
 public class PlayerArm : MonoBehaviour
 {
     Quaternion target;
-    Quaternion current;
+    Quaternion startRotation;
 
     [SerializeField] float rotateSpeed;
 
@@ -11,13 +11,13 @@ public class PlayerArm : MonoBehaviour
     void Awake()
     {
         target = Quaternion.identity;
-        current = transform.rotation;
+        startRotation = transform.rotation;
     }
     void OnEnable()
     {
         // The starting angle to the target, used to measure progress; if it is 0, progress counts
         // as complete immediately.
-        initialAngle = Quaternion.Angle(current, target);
+        initialAngle = Quaternion.Angle(startRotation, target);
     }
 
     // Update is called once per frame
@@ -40,6 +40,6 @@ public class PlayerArm : MonoBehaviour
     void OnDisable()
     {
         // Restores the Awake rotation so the next enable swings from the same start.
-        transform.rotation = current;
+        transform.rotation = startRotation;
     }
 }

@@ -11,13 +11,13 @@ public class PlayerScript : MonoBehaviour
     [SerializeField] GameObject arm;
     [SerializeField] int health = 5;
     [HideInInspector] public Animator anim;
-    SpriteRenderer re;
+    SpriteRenderer spriteRenderer;
     AudioSource audioSource;
 
     void Awake()
     {
         audioSource = GetComponent<AudioSource>();
-        re = GetComponent<SpriteRenderer>();
+        spriteRenderer = GetComponent<SpriteRenderer>();
         anim = GetComponent<Animator>();
         if (_killArea == null)
         {
@@ -70,7 +70,7 @@ public class PlayerScript : MonoBehaviour
     IEnumerator TakeDamaged()
     {
         audioSource.PlayOneShot(audioSource.clip);
-        re.color = Color.red;
+        spriteRenderer.color = Color.red;
         health--;
         GameManager.Instance.uiManager.UpdateHealthUI();
         // GameOver fires on every hit once health is 0 or below, not only on the hit that reaches
@@ -78,7 +78,7 @@ public class PlayerScript : MonoBehaviour
         if (health <= 0) GameManager.Instance.GameOver();
         // Realtime, so the red flash still clears after GameOver sets timeScale to 0.
         yield return new WaitForSecondsRealtime(0.2f);
-        re.color = Color.white;
+        spriteRenderer.color = Color.white;
     }
 
 

@@ -8,7 +8,7 @@ using Voice;
 using Xunit;
 
 /// <summary>
-/// The jobs, through the game scene that the example builds, stepping frames.
+/// The game, through the scene that the example builds, stepping frames.
 /// </summary>
 public class GameTests
 {

@@ -79,9 +79,9 @@ public class GameTests
         DictationRecognizer.Say("Item");
         Host.Run(4.2f);
         Assert.Equal(1f, GameManager.Instance.speedbalance.x);
-        int count = GameManager.Instance.enemys.Count;
+        var before = GameManager.Instance.enemys.ToList();
         Host.Run(1);
-        Assert.True(GameManager.Instance.enemys.Count > count);
+        Assert.Contains(GameManager.Instance.enemys, enemy => !before.Contains(enemy));
     }
 
     [Fact]
